@@ -1,0 +1,7 @@
+/// <summary>
+/// Implemented by objects that react to a click.
+/// </summary>
+public interface IClickable
+{
+    void OnClick();
+}
