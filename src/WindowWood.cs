@@ -1,4 +1,3 @@
-using Coffee.Services;
 using UnityEngine;
 using Zenject;
 
