@@ -28,6 +28,7 @@ public class LevelContext : MonoInstaller
         Container.BindInterfacesAndSelfTo<InputService>().AsSingle().NonLazy();
         Container.BindInstance(movementSO).AsSingle();
         Container.BindInterfacesAndSelfTo<LevelManager>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<SceneLevelManager>().AsSingle().NonLazy();
         // The masks are matched by type and order, so the drag mask must come before the drop
         // mask.
         Container.BindInterfacesAndSelfTo<DragAndDropService>().AsSingle().WithArguments(_dragMask, _dropMask).NonLazy();
