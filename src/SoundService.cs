@@ -8,10 +8,19 @@ public class SoundService : ISoundService
     public SoundService(AudioSettingsSO settings)
     {
         _settings = settings;
+        _source = new GameObject("SoundService").AddComponent<AudioSource>();
     }
 
+    /// <summary>
+    /// Plays on the service's own 2D source at volume times MasterVolume; a null clip is ignored.
+    /// </summary>
     public void Play2D(AudioClip clip, float volume = 1f)
     {
+        if (clip == null) return;
+
+        _source.clip = clip;
+        _source.volume = volume * _settings.MasterVolume;
+        _source.Play();
     }
 
     /// <summary>
