@@ -11,25 +11,38 @@ using Zenject;
 /// <summary>Runs the game as the host does, from its commands, and keeps what it prints.</summary>
 static class Play
 {
-    public static string Menu(params string[] commands) => Run(Game.Start, commands);
-
-    public static string InGame(params string[] commands) => Run(() =>
+    public static string Menu(params string[] commands) => Capture(() =>
     {
         Game.Start();
-        Game.Run("button start");
-        Game.Run("wait 0.1");
-    }, commands);
+        Commands(commands);
+    });
 
-    public static string Run(params string[] commands) => Run(null, commands);
+    public static string InGame(params string[] commands) => Capture(() =>
+    {
+        Game.Start();
+        Commands("button start", "wait 0.1");
+        Commands(commands);
+    });
 
-    static string Run(System.Action before, string[] commands)
+    public static string Run(params string[] commands) => Capture(() => Commands(commands));
+
+    /// <summary>What the game prints while the action runs.</summary>
+    public static string Capture(System.Action action)
     {
         var output = new StringWriter();
         System.Console.SetOut(output);
-        before?.Invoke();
-        foreach (var command in commands) Game.Run(command);
+        action();
         return output.ToString();
     }
+
+    static void Commands(params string[] commands)
+    {
+        foreach (var command in commands) Game.Run(command);
+    }
+
+    /// <summary>Picks up what is under one pixel and lets it go over another.</summary>
+    public static string[] Drag(string from, string to) =>
+        new[] { $"mouse {from}", "mouse down", $"mouse {to}", "wait 0.5", "mouse up", "wait 0.1" };
 
     /// <summary>A service of the loaded GameScene, from its SceneContext.</summary>
     public static T Service<T>() => UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
