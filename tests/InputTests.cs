@@ -20,7 +20,9 @@ public class InputTests
     {
         Play.InGame();
         var events = Listen(Play.Service<InputService>());
-        Play.Run("key d down", "key w down", "key d up", "key w up", "mouse down", "mouse up", "key escape down", "key escape up");
+        Play.Run("key d down", "key w down", "key d up", "key w up", "mouse down");
+        Assert.Equal("fire", events[^1]);
+        Play.Run("mouse up", "key escape down", "key escape up");
         Assert.Equal(new[] { "move 0.00 0.00", "move 1.00 0.00", "move 0.71 0.71", "move 0.00 1.00", "move 0.00 0.00", "fire", "fire canceled", "escape" }, events);
     }
 

@@ -29,10 +29,10 @@ public class ItemTests
         Assert.Contains("[audio] stove: stove close", output);
         Assert.Contains("stove closed", output);
 
-        Play.Run("mouse down", "mouse up");
-        Play.Run(Play.Drag("200 50", "200 200"));
+        Play.Run("mouse down", "mouse up", "mouse 200 50", "mouse down", "mouse 200 200", "wait 0.5", "mouse up");
+        Assert.Equal(100f, Temperature);
+        Play.Run("wait 0.1");
         Assert.Null(Scenes.Find("log 2"));
-        Assert.InRange(Temperature, 99.9f, 100f);
     }
 
     [Fact]

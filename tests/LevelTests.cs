@@ -41,9 +41,11 @@ public class LevelTests
     {
         Play.InGame();
         NoDrain();
-        var output = Play.Run("wait 300", "key escape down", "key escape up", "button resume", "wait 1");
+        var output = Play.Run("wait 300", "key escape down", "key escape up");
         Assert.Contains("completion overlay", output);
         Assert.DoesNotContain("temperature overlay", output);
+        Assert.Equal(0f, Time.timeScale);
+        Play.Run("button resume");
         Assert.Equal(0f, Time.timeScale);
     }
 

@@ -24,8 +24,17 @@ public class PlayerTests
     {
         Play.InGame();
         var player = Scenes.Find("player");
-        var output = Play.Capture(() => player.GetComponent<CharacterAnimation>().PlayWalkSound());
+        var pitches = new float[3];
+        var output = Play.Capture(() =>
+        {
+            for (int i = 0; i < pitches.Length; i++)
+            {
+                player.GetComponent<CharacterAnimation>().PlayWalkSound();
+                pitches[i] = player.GetComponent<AudioSource>().pitch;
+            }
+        });
         Assert.Contains("[audio] player: step", output);
-        Assert.InRange(player.GetComponent<AudioSource>().pitch, 0.85f, 1.15f);
+        Assert.All(pitches, pitch => Assert.InRange(pitch, 0.85f, 1.15f));
+        Assert.NotEqual(pitches[0], pitches[1]);
     }
 }

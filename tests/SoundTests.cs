@@ -27,7 +27,7 @@ public class SoundTests
         Play.InGame();
         Play.SetField(AudioManager.Instance, "trackDuration", 1f);
         Play.SetField(AudioManager.Instance, "totalGameDuration", 2.5f);
-        var output = Play.Capture(AudioManager.Instance.StartGameMusic) + Play.Run("wait 4");
+        var output = Play.Capture(AudioManager.Instance.StartGameMusic) + Play.Run("wait 2.7");
         var tracks = Regex.Matches(output, @"AudioManager: (track \d)").Select(m => m.Groups[1].Value);
         Assert.Equal(new[] { "track 1", "track 2", "track 1" }, tracks);
         Assert.Contains("total game duration reached", output);
@@ -68,8 +68,11 @@ public class SoundTests
         var output = Play.InGame("wait 5.5");                                 // autoTrigger after 5 s
         Assert.Matches(@"\[SoundDesignManager\] Played '\w+' on '(stove|door)'", output);
 
-        output = Play.Capture(() => SoundDesignManager.Instance.PlaySound("creak"));
+        AudioSource sfx = null;
+        output = Play.Capture(() => sfx = SoundDesignManager.Instance.PlaySound("creak"));
         Assert.Contains("[audio] Sfx_creak: creak volume 1", output);
+        Play.Run("wait 2.2");
+        Assert.True(sfx == null);                                             // removed after the clip
         Assert.Contains("Sfx_creak", Play.Capture(() => SoundDesignManager.Instance.PlaySoundAt("creak", Vector3.zero, 0.5f)));
         var door = Scenes.Find("door").GetComponent<SoundSource>();
         Assert.True(door.CanPlaySound("knock"));
@@ -83,10 +86,10 @@ public class SoundTests
         Play.SetField(SoundDesignManager.Instance, "_rng", new System.Random(7));
         var output = Play.Capture(() =>
         {
-            for (int i = 0; i < 6; i++) SoundDesignManager.Instance.PlayRandomFromRegistered();
+            for (int i = 0; i < 12; i++) SoundDesignManager.Instance.PlayRandomFromRegistered();
         });
         var sources = Regex.Matches(output, @"Played '\w+' on '(\w+)'").Select(m => m.Groups[1].Value).ToList();
-        Assert.Equal(6, sources.Count);
+        Assert.Equal(12, sources.Count);
         Assert.All(sources.Skip(1).Zip(sources), pair => Assert.NotEqual(pair.First, pair.Second));
     }
 
