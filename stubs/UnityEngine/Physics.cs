@@ -9,12 +9,11 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new(1f, 1f, 1f);
 
         internal bool Live => enabled && !destroyed && gameObject.activeSelf;
-        internal Vector3 Min => transform.position + center - size * 0.5f;
-        internal Vector3 Max => transform.position + center + size * 0.5f;
+        internal Vector3 Min => transform.position - size * 0.5f;
+        internal Vector3 Max => transform.position + size * 0.5f;
     }
 
     public class BoxCollider : Collider { }

@@ -112,7 +112,7 @@ namespace UnityEngine
 
     public class Gradient
     {
-        public GradientColorKey[] colorKeys { get; set; } = { new(new Color(1, 1, 1), 0f), new(new Color(1, 1, 1), 1f) };
+        public GradientColorKey[] colorKeys { get; set; }
 
         /// <summary>Interpolates between the colour keys around time t.</summary>
         public Color Evaluate(float time)
