@@ -80,7 +80,7 @@ namespace Zenject
 
         public T Resolve<T>() => (T)Resolve(typeof(T));
 
-        public object Resolve(Type type) =>
+        internal object Resolve(Type type) =>
             Get(_bindings.FirstOrDefault(b => b.Contracts.Contains(type))
                 ?? throw new InvalidOperationException($"Unable to resolve '{type}': nothing is bound to it"));
 

@@ -15,7 +15,7 @@ namespace UnityEngine.InputSystem
 
         internal ButtonControl(string path) => this.path = path;
 
-        public bool isPressed { get; private set; }
+        internal bool isPressed { get; private set; }
 
         /// <summary>The host's press or release.</summary>
         public void Change(bool pressed)
