@@ -119,7 +119,8 @@ public static class Game
             parts.Add($"player {Place(Scenes.Find("player"))}");
             var held = Object.FindObjectOfType<SceneContext>().Container.Resolve<DragAndDropService>().CurrentDraggable.CurrentValue;
             parts.Add(held == null ? "holding nothing" : $"holding {held.GameObject.name} at {Place(held.GameObject)}");
-            var outlined = new[] { "log 1", "log 2", "coffee cup", "window wood", "lamp" }
+            var outlined = new[] { "log 1", "log 2", "coffee cup", "coffee cup 2", "coffee cup 3", "coffee cup 4", "coffee cup 5",
+                    "window wood", "lamp" }
                 .FirstOrDefault(name => Scenes.Find(name)?.GetComponent<Renderer>().material.name == "outline");
             parts.Add($"outlined {outlined ?? "nothing"}");
             var shown = new[] { "pause menu", "door panel", "temperature overlay", "coffee overlay", "completion overlay" }

@@ -55,6 +55,10 @@ public static class Scenes
         Item<TestDrag>("log 1", 1.5f, outline);
         Item<TestDrag>("log 2", 2f, outline);
         Item<CoffeeCup>("coffee cup", 3f, outline);
+        Item<CoffeeCup>("coffee cup 2", 2.5f, outline);
+        Item<CoffeeCup>("coffee cup 3", 3.5f, outline);
+        Item<CoffeeCup>("coffee cup 4", 4f, outline);
+        Item<CoffeeCup>("coffee cup 5", 4.5f, outline);
         Item<WindowWood>("window wood", 5f, outline);
         Item<MobileLamp>("lamp", 6f, outline);
 

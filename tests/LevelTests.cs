@@ -39,11 +39,20 @@ public class LevelTests
     [Fact]
     public void NightOverShowsCompletionAndKeepsTimeFrozen()
     {
-        Play.InGame();
-        NoDrain();
-        var output = Play.Run("wait 300", "key escape down", "key escape up");
+        // Played through: the stove open, a cup whenever coffee falls to about 80, a log at 50 and 100 s.
+        Play.InGame("mouse 200 200", "mouse down", "mouse up", "wait 50");
+        foreach (var (log, cup, wait) in new[] { ("150 50", "300 50", "48.8"), ("200 50", "250 50", "32"),
+            (null, "350 50", "32"), (null, "400 50", "32"), (null, "450 50", "110") })
+        {
+            if (log != null) Play.Run(Play.Drag(log, "200 200"));
+            Play.Run(Play.Drag(cup, "700 100"));
+            Play.Run($"wait {wait}");
+        }
+        var output = Play.Run("key escape down", "key escape up", "wait 0");
+        Assert.Contains("| 06:00 |", output);
         Assert.Contains("completion overlay", output);
         Assert.DoesNotContain("temperature overlay", output);
+        Assert.DoesNotContain("coffee overlay", output);
         Assert.Equal(0f, Time.timeScale);
         Play.Run("button resume");
         Assert.Equal(0f, Time.timeScale);
