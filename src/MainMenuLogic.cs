@@ -35,9 +35,8 @@ public class MainMenuLogic : MonoBehaviour
     {
         await FadeCanvasGroup(_firstImageGroup, 0f, 1f, _fadeDuration);
         
-        // No cancellation token is passed, so this wait keeps running after the object is
-        // destroyed.
-        await UniTask.Delay(TimeSpan.FromSeconds(_displayDelay));
+        // Cancelled when the object is destroyed, like each frame of the fades.
+        await UniTask.Delay(TimeSpan.FromSeconds(_displayDelay), cancellationToken: this.GetCancellationTokenOnDestroy());
         
         await FadeCanvasGroup(_firstImageGroup, 1f, 0f, _fadeDuration);
         // Deactivated after fading so the hidden first image doesn't sit over the second one.
@@ -61,7 +60,7 @@ public class MainMenuLogic : MonoBehaviour
             float t = elapsed / duration;
             
             group.alpha = Mathf.Lerp(startAlpha, endAlpha, t);
-            await UniTask.Yield(PlayerLoopTiming.Update);
+            await UniTask.Yield(PlayerLoopTiming.Update, this.GetCancellationTokenOnDestroy());
         }
 
         // Sets the exact final alpha regardless of frame timing.

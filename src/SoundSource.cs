@@ -84,8 +84,9 @@ public class SoundSource : MonoBehaviour
         EnsureAudioSource();
 
         _audioSource.volume = volume;
-        // PlayOneShot lets calls overlap instead of restarting the clip.
-        _audioSource.PlayOneShot(audioClip, volume);
+        // PlayOneShot lets calls overlap instead of restarting the clip; the source's volume
+        // already applies, so the clip plays at full scale.
+        _audioSource.PlayOneShot(audioClip);
         _hasPlayed = true;
 
         Debug.Log($"[SoundSource] Playing '{soundName}' from '{gameObject.name}' at position {transform.position}");
@@ -101,9 +102,9 @@ public class SoundSource : MonoBehaviour
 
         EnsureAudioSource();
 
-        // Any negative override means "use this source's own volume"; 0 is a valid value and mutes
-        // the call.
-        float vol = volumeOverride >= 0f ? volumeOverride : volume;
+        // Any negative override means "use this source's own volume", which the source already
+        // applies, so the scale is 1; 0 is a valid value and mutes the call.
+        float vol = volumeOverride >= 0f ? volumeOverride : 1f;
         _audioSource.PlayOneShot(clip, vol);
     }
 

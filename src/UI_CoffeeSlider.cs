@@ -65,7 +65,7 @@ public class UI_CoffeeSlider : MonoBehaviour
             float newValue = Mathf.Lerp(startValue, targetValue, Mathf.Sin(t * Mathf.PI * 0.5f));
             _slider.value = newValue;
 
-            await UniTask.Yield();
+            await UniTask.Yield(PlayerLoopTiming.Update, this.GetCancellationTokenOnDestroy());
         }
 
         // Snaps to the exact target, since the frame steps rarely land on it.

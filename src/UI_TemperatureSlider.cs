@@ -58,8 +58,8 @@ public class UI_TemperatureSlider : MonoBehaviour
             float newValue = Mathf.Lerp(startValue, targetValue, Mathf.Sin(t * Mathf.PI * 0.5f));
             _slider.value = newValue;
 
-            // Yields one frame per step. The task is not bound to this object's lifetime.
-            await UniTask.Yield();
+            // Yields one frame per step, and ends when this object is destroyed.
+            await UniTask.Yield(PlayerLoopTiming.Update, this.GetCancellationTokenOnDestroy());
         }
 
         _slider.value = targetValue;

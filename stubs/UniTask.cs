@@ -31,7 +31,8 @@ namespace Cysharp.Threading.Tasks
         public static UniTask Delay(TimeSpan delayTimeSpan, CancellationToken cancellationToken = default) =>
             new(Engine.Wait((float)delayTimeSpan.TotalSeconds, cancellationToken));
 
-        public static UniTask Yield(PlayerLoopTiming timing = PlayerLoopTiming.Update) => new(Engine.Wait(0f, default));
+        public static UniTask Yield(PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
+            new(Engine.Wait(0f, cancellationToken));
     }
 
     public readonly struct UniTask<T>

@@ -77,6 +77,10 @@ public class SoundTests
         var door = Scenes.Find("door").GetComponent<SoundSource>();
         Assert.True(door.CanPlaySound("knock"));
         Assert.False(door.CanPlaySound("creak"));
+
+        Play.SetField(door, "volume", 0.5f);                                  // applied once, not squared
+        output = Play.Capture(() => { door.PlaySound(); door.PlayClipAtSource(door.GetComponent<AudioSource>().clip); });
+        Assert.Equal(2, Count(output, "[audio] door: scream volume 0.5"));
     }
 
     [Fact]
