@@ -33,7 +33,7 @@ public class CookPlate : MonoBehaviour,IDropTarget, IClickable
         if (!_isOpened)
             return false;
         // Only TestDrag instances are accepted, and only while the plate is open.
-        return draggable is TestDrag ? true : false;
+        return draggable is TestDrag;
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public class OutlineSystem : IInitializable, ITickable,System.IDisposable
         // destroyed.
         var obj = _currentOutline as UnityEngine.Object;
         
-        if (obj != null && obj != null) 
+        if (obj != null)
         {
             _currentOutline.StopOutline();
         }
