@@ -7,7 +7,7 @@ public class Door : MonoBehaviour,IClickable
     [SerializeField] private GameObject _simpleImage;
     [SerializeField] private AudioSource _source;
     
-    private bool _isFirstCLick = true;
+    private bool _isFirstClick = true;
 
     private void Awake()
     {
@@ -17,9 +17,9 @@ public class Door : MonoBehaviour,IClickable
 
     public void OnClick()
     {
-        if (_isFirstCLick)
+        if (_isFirstClick)
         {
-            _isFirstCLick = false;
+            _isFirstClick = false;
             
             _screamImage.SetActive(true);
             _simpleImage.SetActive(false);

@@ -14,15 +14,15 @@ public class UI_CoffeeSlider : MonoBehaviour
     DisposableBag _bag;
 
     [Inject]
-    public void Construct(CoffeeSystem coffe)
+    public void Construct(CoffeeSystem coffee)
     {
-        _coffeeSystem = coffe;
+        _coffeeSystem = coffee;
     }
 
     void Start()
     {
         _coffeeSystem.CoffeeLevel
-            .Subscribe(OnTemperatureChanged)
+            .Subscribe(OnCoffeeChanged)
             .AddTo(ref _bag);
 
         UpdateSliderVisual(_coffeeSystem.CoffeeLevel.CurrentValue);
@@ -32,7 +32,7 @@ public class UI_CoffeeSlider : MonoBehaviour
     /// Increases animate toward the new value. Decreases, which come from the per-frame drain, snap
     /// straight to it.
     /// </summary>
-    void OnTemperatureChanged(float newValue)
+    void OnCoffeeChanged(float newValue)
     {
         if (newValue > _slider.value)
         {

@@ -17,10 +17,10 @@ public class UI_Timer : MonoBehaviour
 
     void Update()
     {
-        // The value is in hours despite its name. At 150 seconds it is 4, which shows 02:00.
-        float totalGameMinutes = Mathf.Clamp01(_timer.CurrentTimer.CurrentValue / RealDurationSeconds) * TotalInGameHours;
+        // At 150 seconds this is 4 hours, which shows 02:00.
+        float totalGameHours = Mathf.Clamp01(_timer.CurrentTimer.CurrentValue / RealDurationSeconds) * TotalInGameHours;
         // The modulo wraps past midnight, so 22 + 8 = 30 becomes 06:00.
-        float displayHour = (StartHour + totalGameMinutes) % 24f;
+        float displayHour = (StartHour + totalGameHours) % 24f;
 
         int hours = Mathf.FloorToInt(displayHour);
         int minutes = Mathf.FloorToInt((displayHour - hours) * 60f);
